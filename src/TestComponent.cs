@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A marker that TestSystem picks entities up by.
+/// </summary>
+public class TestComponent : MonoBehaviour
+{
+}
