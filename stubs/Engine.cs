@@ -47,7 +47,7 @@ namespace UnityEngine
             Time.time = ++frames * Time.deltaTime;
             foreach (Invocation invocation in invocations.ToArray())
             {
-                if (invocation.due <= Time.time && invocations.Contains(invocation))
+                if (invocation.due <= Time.time)
                 {
                     invocation.due += invocation.repeatRate;
                     if (invocation.repeatRate <= 0)
@@ -59,7 +59,7 @@ namespace UnityEngine
             }
             foreach (KeyValuePair<MonoBehaviour, IEnumerator> coroutine in resuming)
             {
-                if (coroutines.Contains(coroutine) && !coroutine.Value.MoveNext())
+                if (!coroutine.Value.MoveNext())
                 {
                     coroutines.Remove(coroutine);
                 }

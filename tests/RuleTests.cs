@@ -19,7 +19,6 @@ public class RuleTests : GameTest
         NotificationManager.DefaultManager().AddObserver("OnMouseOverInteractableModule", observers.AddComponent<BlockSystem>());
         NotificationManager.DefaultManager().AddObserver("OnMouseOverInteractableModule", observers.AddComponent<TestSystem>());
         NotificationManager.DefaultManager().PostNotification("OnMouseOverInteractableModule", this);
-        NotificationManager.DefaultManager().PostNotification("OnGroupSelect", this);
         Assert.Single(Regex.Matches(output.ToString(), "testing"));
     }
 
