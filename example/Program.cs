@@ -93,9 +93,10 @@ public static class Program
             return;
         }
         text.Append(indent + shown.name);
-        if (shown.GetComponent<Text>() != null)
+        Text label = shown.GetComponent<Text>();
+        if (label != null)
         {
-            text.Append(" \"" + shown.GetComponent<Text>().text + "\"");
+            text.Append(" \"" + label.text + "\"");
         }
         Image image = shown.GetComponent<Image>();
         if (image != null && image.sprite != null)
@@ -106,13 +107,15 @@ public static class Program
         {
             text.Append(" (hidden)");
         }
-        if (shown.GetComponent<Button>() != null && !shown.GetComponent<Button>().interactable)
+        Button button = shown.GetComponent<Button>();
+        if (button != null && !button.interactable)
         {
             text.Append(" (not interactable)");
         }
-        if (shown.GetComponent<BlockComponent>() != null)
+        BlockComponent block = shown.GetComponent<BlockComponent>();
+        if (block != null)
         {
-            text.Append(" " + shown.GetComponent<BlockComponent>().value + " at " + transform.position);
+            text.Append(" " + block.value + " at " + transform.position);
         }
         text.AppendLine();
         foreach (Transform child in transform)

@@ -95,7 +95,7 @@ public static class Scenes
     }
 
     /// <summary>
-    /// A menu panel entity under the pool, off screen but the first; returns its buttons' container.
+    /// A menu panel entity under the pool, inactive but for the first; returns its buttons' container.
     /// </summary>
     static Transform Panel(Transform pool, string name, string identifier, Transform parentContainer)
     {

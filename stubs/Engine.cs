@@ -64,7 +64,7 @@ namespace UnityEngine
                     coroutines.Remove(coroutine);
                 }
             }
-            foreach (GameObject gameObject in destroyed.ToArray())
+            foreach (GameObject gameObject in destroyed)
             {
                 Remove(gameObject);
             }
