@@ -28,6 +28,7 @@ public class GameSceneCheat : MonoBehaviour {
     public int movingBlocks; // how many blocks are currently moving
     public int moves; // how many moves has the player made
     public bool won; // did the player win the level
+    private bool lastLevelWon; // did the player win level 12 of group 9 or of group 11, the last one
     private bool pause;
 
     public GameObject wonPanel; // reference to the win panel
@@ -156,8 +157,10 @@ public class GameSceneCheat : MonoBehaviour {
                 // platinum
                 Steam.UnlockAchivement("NEW_ACHIEVEMENT_1_" + int.Parse(SettingManager.DefaultManager().GetSetting("selectedGroupIndex")));
 
-                // Group 9 is treated as the last; others move on to level 1 of the next group.
-                if (selectedGroupIndex != 9) {
+                // Group 9 is treated as the last, and group 11 has no next; others move on to level 1
+                // of the next group.
+                lastLevelWon = selectedGroupIndex == 9 || selectedGroupIndex == 11;
+                if (!lastLevelWon) {
                     // updates selected level
                     SettingManager.DefaultManager().UpdateSetting("selectedGroupIndex", (selectedGroupIndex + 1) + "");
                     SettingManager.DefaultManager().UpdateSetting("selectedLevelIndex", 1 + "");
@@ -468,10 +471,9 @@ public class GameSceneCheat : MonoBehaviour {
     }
 
     public void OnButtonNextLevelClick() {
-        // Only this exact group and level pair leads back to the main menu; every other case
-        // reloads the game scene with the settings the win stored.
-        if (SettingManager.DefaultManager().GetSetting("selectedLevelIndex") == "11" &&
-            SettingManager.DefaultManager().GetSetting("selectedGroupIndex") == "10") {
+        // Only a win of the last level leads back to the main menu; every other case reloads the
+        // game scene with the settings the win stored.
+        if (lastLevelWon) {
             SceneManager.SwitchScene("MainMenuScene");
         } else {
             SceneManager.SwitchScene("GameScene");

@@ -124,7 +124,7 @@ public class JobTests : GameTest
     [Fact]
     public void GameButtonsOpenHowToRestartGoOnAndLeave()
     {
-        Play(0, 1);
+        Play(9, 11);
         Run("click HowTo", "click BoundaryYMinus", "wait 1");
         Assert.Equal("Moves: 0", Shown("TextMovesCounter"));
         Run("click Close", "click BoundaryYMinus", "wait 0.1");
@@ -133,7 +133,7 @@ public class JobTests : GameTest
         Run("click Restart");
         Assert.Equal("Moves: 0", Shown("TextMovesCounter"));
         Run("click BoundaryYMinus", "wait 2", "click NextLevel");
-        int[,,] level = GameObject.Find("Director").GetComponent<DirectorsSetup>().levelArray[0, 1].blocks;
+        int[,,] level = GameObject.Find("Director").GetComponent<DirectorsSetup>().levelArray[9, 11].blocks;
         Assert.Equal(level.Cast<int>().Count(value => value != 0), Blocks().Length);
         Run("click MainMenu");
         Assert.Equal("MainMenuScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);

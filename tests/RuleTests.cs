@@ -87,15 +87,18 @@ public class RuleTests : GameTest
     }
 
     [Theory]
-    [InlineData(2, "3", "1")]
-    [InlineData(9, "9", "12")]
-    public void WinningLevelTwelveUnlocksSteamAndMovesToTheNextGroupUntilGroupNine(int group, string nextGroup, string nextLevel)
+    [InlineData(2, "3", "1", "GameScene")]
+    [InlineData(9, "9", "12", "MainMenuScene")]
+    [InlineData(11, "11", "12", "MainMenuScene")]
+    public void WinningLevelTwelveUnlocksSteamAndMovesToTheNextGroupUntilGroupNine(int group, string nextGroup, string nextLevel, string nextScene)
     {
         Play(group, 12);
         Run("click BoundaryYMinus", "wait 2");
         Assert.Contains("Steam achievement unlocked: NEW_ACHIEVEMENT_1_" + group, output.ToString());
         Assert.Equal(nextGroup, Setting("selectedGroupIndex"));
         Assert.Equal(nextLevel, Setting("selectedLevelIndex"));
+        Run("click NextLevel");
+        Assert.Equal(nextScene, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 
     [Fact]
