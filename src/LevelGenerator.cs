@@ -111,7 +111,7 @@ public class LevelGenerator : MonoBehaviour
                 text += "{";
                 for (int k = 0; k < arraySize; k++)
                 {
-                    text += array[(int)i, (int)j, (int)k];
+                    text += array[i, j, k];
 
                     if (k != arraySize - 1)
                     {
