@@ -68,69 +68,69 @@ public partial class DirectorsSetup : MonoBehaviour {
 
 		//Level Boundaries
 		{
-			GameObject bd;
-			Entity bdn;
-			bd = GameObject.CreatePrimitive (PrimitiveType.Cube);
-			bd.name = "BoundaryXPlus";
+			GameObject boundary;
+			Entity boundaryEntity;
+			boundary = GameObject.CreatePrimitive (PrimitiveType.Cube);
+			boundary.name = "BoundaryXPlus";
 			// Each wall is a 0.01-thick cube centred on one face of the play area; for size 4 this
 			// one sits at x = 3.5 with its centre at y = z = 1.5.
-			bd.transform.position = new Vector3 (sizeValue - 0.5f, (sizeValue / 2) - 0.5f, (sizeValue / 2) - 0.5f);
-			bd.transform.localScale = new Vector3 (0.01f, sizeValue, sizeValue);
-			bdn = bd.AddComponent<Entity> ();
-			bd.AddComponent<BoundaryComponent> ();
-			bd.GetComponent<BoundaryComponent> ().direction = Directions.xPlus;
-			bd.GetComponent<MeshRenderer> ().material = Resources.Load ("Materials/Props/Boundaries") as Material;
-			entityPool.Add (bdn, true);
+			boundary.transform.position = new Vector3 (sizeValue - 0.5f, (sizeValue / 2) - 0.5f, (sizeValue / 2) - 0.5f);
+			boundary.transform.localScale = new Vector3 (0.01f, sizeValue, sizeValue);
+			boundaryEntity = boundary.AddComponent<Entity> ();
+			boundary.AddComponent<BoundaryComponent> ();
+			boundary.GetComponent<BoundaryComponent> ().direction = Directions.xPlus;
+			boundary.GetComponent<MeshRenderer> ().material = Resources.Load ("Materials/Props/Boundaries") as Material;
+			entityPool.Add (boundaryEntity, true);
 
-			bd = GameObject.CreatePrimitive (PrimitiveType.Cube);
-			bd.name = "BoundaryXMinus";
-			bd.transform.position = new Vector3 (-0.5f, (sizeValue / 2) - 0.5f, (sizeValue / 2) - 0.5f);
-			bd.transform.localScale = new Vector3 (0.01f, sizeValue, sizeValue);
-			bdn = bd.AddComponent<Entity> ();
-			bd.AddComponent<BoundaryComponent> ();
-			bd.GetComponent<BoundaryComponent> ().direction = Directions.xMinus;
-			bd.GetComponent<MeshRenderer> ().material = Resources.Load ("Materials/Props/Boundaries") as Material;
-			entityPool.Add (bdn, true);
+			boundary = GameObject.CreatePrimitive (PrimitiveType.Cube);
+			boundary.name = "BoundaryXMinus";
+			boundary.transform.position = new Vector3 (-0.5f, (sizeValue / 2) - 0.5f, (sizeValue / 2) - 0.5f);
+			boundary.transform.localScale = new Vector3 (0.01f, sizeValue, sizeValue);
+			boundaryEntity = boundary.AddComponent<Entity> ();
+			boundary.AddComponent<BoundaryComponent> ();
+			boundary.GetComponent<BoundaryComponent> ().direction = Directions.xMinus;
+			boundary.GetComponent<MeshRenderer> ().material = Resources.Load ("Materials/Props/Boundaries") as Material;
+			entityPool.Add (boundaryEntity, true);
 
-			bd = GameObject.CreatePrimitive (PrimitiveType.Cube);
-			bd.name = "BoundaryYPlus";
-			bd.transform.position = new Vector3 ((sizeValue / 2) - 0.5f, sizeValue - 0.5f, (sizeValue / 2) - 0.5f);
-			bd.transform.localScale = new Vector3 (sizeValue, 0.01f, sizeValue);
-			bdn = bd.AddComponent<Entity> ();
-			bd.AddComponent<BoundaryComponent> ();
-			bd.GetComponent<BoundaryComponent> ().direction = Directions.yPlus;
-			bd.GetComponent<MeshRenderer> ().material = Resources.Load ("Materials/Props/Boundaries") as Material;
-			entityPool.Add (bdn, true);
+			boundary = GameObject.CreatePrimitive (PrimitiveType.Cube);
+			boundary.name = "BoundaryYPlus";
+			boundary.transform.position = new Vector3 ((sizeValue / 2) - 0.5f, sizeValue - 0.5f, (sizeValue / 2) - 0.5f);
+			boundary.transform.localScale = new Vector3 (sizeValue, 0.01f, sizeValue);
+			boundaryEntity = boundary.AddComponent<Entity> ();
+			boundary.AddComponent<BoundaryComponent> ();
+			boundary.GetComponent<BoundaryComponent> ().direction = Directions.yPlus;
+			boundary.GetComponent<MeshRenderer> ().material = Resources.Load ("Materials/Props/Boundaries") as Material;
+			entityPool.Add (boundaryEntity, true);
 
-			bd = GameObject.CreatePrimitive (PrimitiveType.Cube);
-			bd.name = "BoundaryYMinus";
-			bd.transform.position = new Vector3 ((sizeValue / 2) - 0.5f, -0.5f, (sizeValue / 2) - 0.5f);
-			bd.transform.localScale = new Vector3 (sizeValue, 0.01f, sizeValue);
-			bdn = bd.AddComponent<Entity> ();
-			bd.AddComponent<BoundaryComponent> ();
-			bd.GetComponent<BoundaryComponent> ().direction = Directions.yMinus;
-			bd.GetComponent<MeshRenderer> ().material = Resources.Load ("Materials/Props/Boundaries") as Material;
-			entityPool.Add (bdn, true);
+			boundary = GameObject.CreatePrimitive (PrimitiveType.Cube);
+			boundary.name = "BoundaryYMinus";
+			boundary.transform.position = new Vector3 ((sizeValue / 2) - 0.5f, -0.5f, (sizeValue / 2) - 0.5f);
+			boundary.transform.localScale = new Vector3 (sizeValue, 0.01f, sizeValue);
+			boundaryEntity = boundary.AddComponent<Entity> ();
+			boundary.AddComponent<BoundaryComponent> ();
+			boundary.GetComponent<BoundaryComponent> ().direction = Directions.yMinus;
+			boundary.GetComponent<MeshRenderer> ().material = Resources.Load ("Materials/Props/Boundaries") as Material;
+			entityPool.Add (boundaryEntity, true);
 
-			bd = GameObject.CreatePrimitive (PrimitiveType.Cube);
-			bd.name = "BoundaryZPlus";
-			bd.transform.position = new Vector3 ((sizeValue / 2) - 0.5f, (sizeValue / 2) - 0.5f, sizeValue - 0.5f);
-			bd.transform.localScale = new Vector3 (sizeValue, sizeValue, 0.01f);
-			bdn = bd.AddComponent<Entity> ();
-			bd.AddComponent<BoundaryComponent> ();
-			bd.GetComponent<BoundaryComponent> ().direction = Directions.zPlus;
-			bd.GetComponent<MeshRenderer> ().material = Resources.Load ("Materials/Props/Boundaries") as Material;
-			entityPool.Add (bdn, true);
+			boundary = GameObject.CreatePrimitive (PrimitiveType.Cube);
+			boundary.name = "BoundaryZPlus";
+			boundary.transform.position = new Vector3 ((sizeValue / 2) - 0.5f, (sizeValue / 2) - 0.5f, sizeValue - 0.5f);
+			boundary.transform.localScale = new Vector3 (sizeValue, sizeValue, 0.01f);
+			boundaryEntity = boundary.AddComponent<Entity> ();
+			boundary.AddComponent<BoundaryComponent> ();
+			boundary.GetComponent<BoundaryComponent> ().direction = Directions.zPlus;
+			boundary.GetComponent<MeshRenderer> ().material = Resources.Load ("Materials/Props/Boundaries") as Material;
+			entityPool.Add (boundaryEntity, true);
 
-			bd = GameObject.CreatePrimitive (PrimitiveType.Cube);
-			bd.name = "BoundaryZMinus";
-			bd.transform.position = new Vector3 ((sizeValue / 2) - 0.5f, (sizeValue / 2) - 0.5f, -0.5f);
-			bd.transform.localScale = new Vector3 (sizeValue, sizeValue, 0.01f);
-			bdn = bd.AddComponent<Entity> ();
-			bd.AddComponent<BoundaryComponent> ();
-			bd.GetComponent<BoundaryComponent> ().direction = Directions.zMinus;
-			bd.GetComponent<MeshRenderer> ().material = Resources.Load ("Materials/Props/Boundaries") as Material;
-			entityPool.Add (bdn, true);
+			boundary = GameObject.CreatePrimitive (PrimitiveType.Cube);
+			boundary.name = "BoundaryZMinus";
+			boundary.transform.position = new Vector3 ((sizeValue / 2) - 0.5f, (sizeValue / 2) - 0.5f, -0.5f);
+			boundary.transform.localScale = new Vector3 (sizeValue, sizeValue, 0.01f);
+			boundaryEntity = boundary.AddComponent<Entity> ();
+			boundary.AddComponent<BoundaryComponent> ();
+			boundary.GetComponent<BoundaryComponent> ().direction = Directions.zMinus;
+			boundary.GetComponent<MeshRenderer> ().material = Resources.Load ("Materials/Props/Boundaries") as Material;
+			entityPool.Add (boundaryEntity, true);
 		}
 
 		//Setup Level from Setting
@@ -143,21 +143,21 @@ public partial class DirectorsSetup : MonoBehaviour {
 					int value = levelArray [int.Parse(SettingManager.DefaultManager ().GetSetting ("selectedGroupIndex")), int.Parse(SettingManager.DefaultManager ().GetSetting ("selectedLevelIndex")) - 1].blocks [x, y, z];
 					// A value of 0 is an empty cell and creates no object.
 					if (value != 0) {
-						GameObject bo;
-						Entity bn;
-						bo = GameObject.CreatePrimitive (PrimitiveType.Cube);
-						bo.tag = "Block";
-						bo.name = "Block";
-						bo.transform.position = new Vector3 (x, y, z);
-						bn = bo.AddComponent<Entity> ();
-						bo.AddComponent<BlockComponent> ();
-						bo.GetComponent<BlockComponent> ().value = value;
+						GameObject block;
+						Entity blockEntity;
+						block = GameObject.CreatePrimitive (PrimitiveType.Cube);
+						block.tag = "Block";
+						block.name = "Block";
+						block.transform.position = new Vector3 (x, y, z);
+						blockEntity = block.AddComponent<Entity> ();
+						block.AddComponent<BlockComponent> ();
+						block.GetComponent<BlockComponent> ().value = value;
 						// Value 6 marks a block that cannot be moved; every other non-zero value
 						// keeps the default for moveable.
 						if (value == 6) {
-							bo.GetComponent<BlockComponent> ().moveable = false;
+							block.GetComponent<BlockComponent> ().moveable = false;
 						}
-						entityPool.Add (bn, true);
+						entityPool.Add (blockEntity, true);
 					}
 				}
 			}
